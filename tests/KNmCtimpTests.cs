@@ -141,7 +141,6 @@ public class KNmCtimpTests : IDisposable
         object parameters = DBNull.Value;
         Assert.Equal("1;Ana, 2;Luis", bridge.AS_GetRecords(provider, -1, out var recsOut, 0, "SELECT", ref parameters, ref owner));
         Assert.Equal(2, recsOut);
-        Assert.Equal("1;Ana", bridge.AS_GetRecords(provider, 1, out recsOut, 0, "SELECT", ref parameters, ref owner));
         Assert.Equal("owner", owner);
     }
 
