@@ -29,7 +29,7 @@ namespace KNmCtimpBD
         /// ProgramLogin input, because the service contract requires a session and a new channel
         /// starts without one. It throws a COMException carrying the server's text only when login
         /// returns 1. A communication or timeout failure during this login returns 0 instead, so
-        /// the caller goes on to retry.
+        /// the caller goes on as after a successful login.
         /// </summary>
         private void InicializaServer()
         {
@@ -45,8 +45,11 @@ namespace KNmCtimpBD
             g_valueB = valueB;
 
             // Each call swaps in a new channel, and every forwarded call uses whichever channel
-            // was assigned last. The previous channel is not closed here.
+            // was assigned last. The previous channel is aborted once the new one is open.
+            IRemoteBridgeService previous = com;
             com = new ServiceWrapper<IRemoteBridgeService>(valueA, valueB).Channel;
+            if (previous != null)
+                ((IClientChannel)previous).Abort();
             return;
 
         }
@@ -85,13 +88,12 @@ namespace KNmCtimpBD
                     retorno = System.DBNull.Value;
                 return retorno;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
+                // The server may already have applied the delta, so the session is rebuilt but the
+                // delta is not sent again.
                 InicializaServer();
-                retorno = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (retorno == null)
-                    retorno = System.DBNull.Value;
-                return retorno;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -540,14 +542,11 @@ namespace KNmCtimpBD
                 pDataOUT = DataOUT;
                 return Retorno;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
+                // The server may already have run the statement, so it is not sent again.
                 InicializaServer();
-                Object[] pDataINTemp = (Object[])pDataIN;
-                Object[] DataOUT;
-                int Retorno = com.EjecutarSQL(pDataINTemp, out DataOUT, out pStError);
-                pDataOUT = DataOUT;
-                return Retorno;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

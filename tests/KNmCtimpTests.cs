@@ -1,8 +1,11 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using System.Threading;
+using System.Threading.Tasks;
 using KactusServer;
 using KNmCtimpBD;
 using Xunit;
@@ -43,6 +46,18 @@ public class KNmCtimpTests : IDisposable
     {
         host.Abort();
         host = KactusService.Start(port);
+    }
+
+    // The server stalls on its calls for a second and a half, while the bridge's channel waits
+    // half a second for a reply.
+    Task StallServer()
+    {
+        var held = new ManualResetEventSlim();
+        var stall = Task.Run(() => { lock (KactusService.Log) { held.Set(); Thread.Sleep(1500); } });
+        held.Wait();
+        var channel = typeof(KNmCtimp).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bridge);
+        ((IContextChannel)channel).OperationTimeout = TimeSpan.FromMilliseconds(500);
+        return stall;
     }
 
     static bool Logged(string line)
@@ -191,11 +206,28 @@ public class KNmCtimpTests : IDisposable
     {
         Login("ana");
         RestartServer();
+        var error = Assert.Throws<COMException>(() => bridge.EjecutarSQL(new object[] { "SELECT 1" }, out _, out _));
+        Assert.Equal(typeof(TimeoutException).FullName + "  " + Inactivity, error.Message);
         Assert.Equal(0, bridge.EjecutarSQL(new object[] { "SELECT 1" }, out var dataOut, out _));
         Assert.Equal(new object[] { "SELECT 1", "ana", "" }, (object[])dataOut);
         RestartServer();
         object parameters = DBNull.Value;
         Assert.Equal("", bridge.AS_GetRecords(provider, -1, out _, 0, "SELECT", ref parameters, ref owner));
+    }
+
+    [Fact]
+    public void TimedOutWrites_AreNotSentAgain()
+    {
+        Login("ana");
+        StallServer();
+        var error = Assert.Throws<COMException>(() => bridge.AS_ApplyUpdates(provider, "1;Ana", 0, out _, ref owner));
+        Assert.Equal(typeof(TimeoutException).FullName + Inactivity, error.Message);
+        object parameters = DBNull.Value;
+        SpinWait.SpinUntil(() => Logged("AS_ApplyUpdates(\"" + provider + "\", \"1;Ana\", 0, \"owner\")"), 5000);
+        Assert.Equal("1;Ana", bridge.AS_GetRecords(provider, -1, out _, 0, "SELECT", ref parameters, ref owner));
+        StallServer();
+        error = Assert.Throws<COMException>(() => bridge.EjecutarSQL(new object[] { provider }, out _, out _));
+        Assert.Equal(typeof(TimeoutException).FullName + "  " + Inactivity, error.Message);
     }
 
     [Fact]
