@@ -50,14 +50,13 @@ public class KNmCtimpTests : IDisposable
 
     // The server stalls on its calls for a second and a half, while the bridge's channel waits
     // half a second for a reply.
-    Task StallServer()
+    void StallServer()
     {
         var held = new ManualResetEventSlim();
-        var stall = Task.Run(() => { lock (KactusService.Log) { held.Set(); Thread.Sleep(1500); } });
+        Task.Run(() => { lock (KactusService.Log) { held.Set(); Thread.Sleep(1500); } });
         held.Wait();
         var channel = typeof(KNmCtimp).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bridge);
         ((IContextChannel)channel).OperationTimeout = TimeSpan.FromMilliseconds(500);
-        return stall;
     }
 
     static bool Logged(string line)
