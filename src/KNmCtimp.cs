@@ -45,11 +45,11 @@ namespace KNmCtimpBD
             g_valueB = valueB;
 
             // Each call swaps in a new channel, and every forwarded call uses whichever channel
-            // was assigned last. The previous channel is aborted once the new one is open.
-            IRemoteBridgeService previous = com;
+            // was assigned last. The previous channel is aborted first, which also ends its session
+            // on the server.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<IRemoteBridgeService>(valueA, valueB).Channel;
-            if (previous != null)
-                ((IClientChannel)previous).Abort();
             return;
 
         }

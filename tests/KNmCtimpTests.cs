@@ -22,6 +22,14 @@ public class KNmCtimpTests : IDisposable
     readonly string provider = "prov" + Guid.NewGuid().ToString("N");
     object owner = "owner";
 
+    // Mono's stand-in hosts wait for connections on pool threads, and the waits of aborted hosts
+    // linger. With the pool at its minimum, a host can stop taking new connections while one of its
+    // sessions is busy, and the bridge's reconnect then hangs, so the pool starts larger.
+    static KNmCtimpTests()
+    {
+        ThreadPool.SetMinThreads(64, 64);
+    }
+
     public KNmCtimpTests()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
