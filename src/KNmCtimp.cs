@@ -18,7 +18,7 @@ namespace KNmCtimpBD
         /// methods and two spaces in the later methods.
         /// </summary>
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
-        IRemoteBridgeService com;
+        IKNmCtimpWCF com;
         #region "Gestion Conexion"
 
         object g_data_in, g_data_out;
@@ -49,7 +49,7 @@ namespace KNmCtimpBD
             // on the server.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<IRemoteBridgeService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmCtimpWCF>(valueA, valueB).Channel;
             return;
 
         }

@@ -12,7 +12,7 @@ using KNmCtimpBD.ServiceReference;
 namespace KactusServer
 {
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
-    public class KactusService : IRemoteBridgeService
+    public class KactusService : IKNmCtimpWCF
     {
         /// <summary>The calls received, one line each: operation and inputs.</summary>
         public static readonly List<string> Log = new List<string>();
@@ -32,7 +32,7 @@ namespace KactusServer
         public static ServiceHost Start(int port)
         {
             var host = new ServiceHost(typeof(KactusService));
-            host.AddServiceEndpoint(typeof(IRemoteBridgeService), new NetTcpBinding(SecurityMode.None),
+            host.AddServiceEndpoint(typeof(IKNmCtimpWCF), new NetTcpBinding(SecurityMode.None),
                 "net.tcp://localhost:" + port + "/KNmCtimpWCF");
             host.Open();
             return host;

@@ -4,7 +4,7 @@ namespace KNmCtimpBD.ServiceReference {
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://kactus", ConfigurationName="ServiceReference.IKNmCtimpWCF", SessionMode=System.ServiceModel.SessionMode.Required)]
-    public interface IRemoteBridgeService {
+    public interface IKNmCtimpWCF {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmCtimpWCF/AS_ApplyUpdates", ReplyAction="http://kactus/IKNmCtimpWCF/AS_ApplyUpdatesResponse")]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
