@@ -10,7 +10,7 @@ namespace KNmCtimpBD
         /// Early-bound COM clients depend on this order and these signatures under the fixed GUID.
         /// Adding members anywhere but the end, or reordering them, breaks existing callers.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         /// <summary>
         /// Its input must be an object[] variant, and the same input is replayed on reconnect.
         /// </summary>

@@ -22,7 +22,7 @@ namespace KNmCtimpBD
         #region "Gestion Conexion"
 
         object g_data_in, g_data_out;
-        string g_Txterror, g_valueA, g_valueB;
+        string g_Txterror, g_host, g_port;
 
         /// <summary>
         /// Rebuilds the channel from the address values saved by Set_Appserver and replays the last
@@ -33,23 +33,23 @@ namespace KNmCtimpBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // The login output and error text overwrite the fields saved from the caller's own
             // login, so after a reconnect they hold the replayed session's values.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
 
             // Each call swaps in a new channel, and every forwarded call uses whichever channel
             // was assigned last. The previous channel is aborted first, which also ends its session
             // on the server.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<IKNmCtimpWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmCtimpWCF>(host, port).Channel;
             return;
 
         }

@@ -3,14 +3,13 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Opens a channel of contract T to the application server's KNmCtimpWCF endpoint:
-    /// valueA is the server's host name, valueB its port.
+    /// Opens a channel of contract T to the application server's KNmCtimpWCF endpoint at host:port.
     /// </summary>
     public class ServiceWrapper<T>
     {
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            var address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/KNmCtimpWCF");
+            var address = new EndpointAddress("net.tcp://" + host + ":" + port + "/KNmCtimpWCF");
             Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), address).CreateChannel();
         }
 
