@@ -324,8 +324,7 @@ namespace KNmCtimpBD
                 g_data_in = p_data_in;
                 // The input must be object[], otherwise InvalidCastException is converted by the
                 // final catch.
-                Object[] pDataIN = (Object[])p_data_in;
-                Retorno = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+                Retorno = com.ProgramLogin((Object[])p_data_in, out pDataOUT, out p_txtError);
                 p_data_out = pDataOUT;
                 return Retorno;
             }
@@ -442,9 +441,8 @@ namespace KNmCtimpBD
         {
             try
             {
-                object[] parametros = (Object[])pArrPrograma;
                 object[] DataOUT;
-                com.BuscarPathProgramaArreglo(parametros, pStParams, pStTipUsua, pStCodUsua, out DataOUT);
+                com.BuscarPathProgramaArreglo((Object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out DataOUT);
                 pDataOUT = DataOUT;
 
             }
@@ -473,9 +471,7 @@ namespace KNmCtimpBD
             {
                 // The input must be object[], otherwise the cast fails inside the try and is
                 // reported with the exception type name.
-                Object[] pDataINTemp = (Object[])pDataIN;
-                int Retorno = com.GenerarRMT(pDataINTemp);
-                return Retorno;
+                return com.GenerarRMT((Object[])pDataIN);
             }
             catch (FaultException oEX)
             {
@@ -499,8 +495,7 @@ namespace KNmCtimpBD
         {
             try
             {
-                Object[] pDataINTemp = (Object[])pDataIN;
-                com.AsignaEmpresa(pDataINTemp);
+                com.AsignaEmpresa((Object[])pDataIN);
             }
             catch (FaultException oEX)
             {
@@ -523,9 +518,8 @@ namespace KNmCtimpBD
         {
             try
             {
-                Object[] pDataINTemp = (Object[])pDataIN;
                 Object[] DataOUT;
-                int Retorno = com.EjecutarSQL(pDataINTemp, out DataOUT, out pStError);
+                int Retorno = com.EjecutarSQL((Object[])pDataIN, out DataOUT, out pStError);
                 pDataOUT = DataOUT;
                 return Retorno;
             }
@@ -536,9 +530,8 @@ namespace KNmCtimpBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                Object[] pDataINTemp = (Object[])pDataIN;
                 Object[] DataOUT;
-                int Retorno = com.EjecutarSQL(pDataINTemp, out DataOUT, out pStError);
+                int Retorno = com.EjecutarSQL((Object[])pDataIN, out DataOUT, out pStError);
                 pDataOUT = DataOUT;
                 return Retorno;
             }
@@ -558,9 +551,8 @@ namespace KNmCtimpBD
         {
             try
             {
-                Object[] pDatInta = (Object[])pDataIn;
                 Object[] DataOUT;
-                int Retorno = com.procesar(pDatInta, out DataOUT, out pStError);
+                int Retorno = com.procesar((Object[])pDataIn, out DataOUT, out pStError);
                 pDataOut = DataOUT;
                 return Retorno;
             }
@@ -586,9 +578,8 @@ namespace KNmCtimpBD
         {
             try
             {
-                Object[] pDatInta = (Object[])pDataIn;
                 Object[] DataOUT;
-                int Retorno = com.progreso(pDatInta, out DataOUT, out pStError);
+                int Retorno = com.progreso((Object[])pDataIn, out DataOUT, out pStError);
                 pDataOut = DataOUT;
                 return Retorno;
             }
@@ -614,9 +605,8 @@ namespace KNmCtimpBD
         {
             try
             {
-                Object[] pDatInta = (Object[])pDataIn;
                 Object[] DataOUT;
-                int Retorno = com.procjson(pDatInta, out DataOUT, out pStError);
+                int Retorno = com.procjson((Object[])pDataIn, out DataOUT, out pStError);
                 pDataOut = DataOUT;
                 return Retorno;
             }
@@ -642,9 +632,8 @@ namespace KNmCtimpBD
         {
             try
             {
-                Object[] pDatInta = (Object[])pDataIn;
                 Object[] DataOUT;
-                int Retorno = com.calculaRegi(pDatInta, out DataOUT, out pStError);
+                int Retorno = com.calculaRegi((Object[])pDataIn, out DataOUT, out pStError);
                 pDataOut = DataOUT;
                 return Retorno;
             }
@@ -677,7 +666,7 @@ namespace KNmCtimpBD
                 if (((IClientChannel)com).State == CommunicationState.Faulted)
                     ((IClientChannel)com).Abort();
                 else
-                    ((ICommunicationObject)((IClientChannel)com)).Close();
+                    ((IClientChannel)com).Close();
             }
         }
 
